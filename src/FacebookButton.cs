@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class facebookButton : MonoBehaviour {
+	
+	void OnClick () {
+		// Opening Facebook is left to GameState.
+		GameState.sharedInstance().OpenFacebook();
+	}
+	
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class twitterButton : MonoBehaviour {
+	
+	void OnClick () {
+		// Twitter sharing is left to GameState.
+		GameState.sharedInstance().shareToTwitter();
+		
+	}
+	
+}
