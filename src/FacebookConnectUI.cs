@@ -10,7 +10,7 @@ public class FacebookConnectUI : MonoBehaviour {
 
     bool _didAwardCats = false;
 
-    void Destroy()
+    void OnDestroy()
     {
         Debug.Log("destryed");
         GameState.sharedInstance().facebookCallbackHandler = null;

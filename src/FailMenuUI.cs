@@ -39,7 +39,8 @@ public class FailMenuUI : MonoBehaviour {
 		GUI.skin = nextBtnSkin;
 		Rect btnNextRect = new Rect(btnX + 2.0f * btnSpacing, _btnY, btnSize, btnSize);
 		if (GUI.Button(btnNextRect,"")) {
-			
+			GameState.sharedInstance().currentLevelIndex++;
+			Application.LoadLevel("GameScene");
 		}
 	}
 }

@@ -144,7 +144,10 @@ public class LogoPrefab : MonoBehaviour
 
 		public void AddCats(string _catType, int _numberOfCats)
 		{
-
+			// "RedCat" is stored as "redCats"; the meteor button's count as "meteors".
+			string key = _catType == "MeteorButton" ? "meteors" : char.ToLower(_catType[0]) + _catType.Substring(1) + "s";
+			PlayerPrefs.SetInt(key, ReturnNumberOfCats(_catType) + _numberOfCats);
+			ChangeLabels();
 		}
 		
 		public void ReceiveWorldNumber(int _worldNumber)
