@@ -200,7 +200,7 @@ public static class Scenes
         tutorial1.text = Make("CatHintText", tutorial1.gameObject, 0, 0, false);
         tutorial1.nguiCamera = nguiCamera;
         Add<TutorialNext>(Make("TutorialNextButton", Make("TutorialPanel")));
-        Body(Make("CameraZoomHelper", null, -10, 0)).isKinematic = true;
+        Body(Make("CameraZoomHelper", null, -6, 0)).isKinematic = true;
         GameObject overlay = Make("GrayOverlay", null, 0, 0, false);
 
         CameraMoveScript cameraMove = Add<CameraMoveScript>(camera);
@@ -209,13 +209,13 @@ public static class Scenes
         cameraMove.grayOverlay = overlay.transform;
         cameraMove.zoomIsEnabled = true;
 
-        GameObject catapult = Make("Catapult", null, -20, -2.5f);
+        GameObject catapult = Make("Catapult", null, -8, -2.5f);
         catapult.tag = "Catapult";
         catapult.layer = 8;
         Body(catapult).isKinematic = true;
         Add<BoxCollider2D>(catapult).isTrigger = true;
         Add<AudioSource>(catapult);
-        GameObject arm = Make("CatapultArm", null, -20, -3);
+        GameObject arm = Make("CatapultArm", null, -8, -3);
         arm.tag = "CatapultArmTag";
         arm.layer = 8;
         Body(arm).isKinematic = true;
@@ -225,15 +225,15 @@ public static class Scenes
         SpringJoint2D spring = Add<SpringJoint2D>(arm);
         spring.connectedBody = catapult.GetComponent<Rigidbody2D>();
         spring.frequency = 0.001f;
-        GameObject dots = Make("Dots", null, -20, -0.5f);
+        GameObject dots = Make("Dots", null, -8, -0.5f);
         GameObject[] dot = new GameObject[10];
         for (int i = 0; i < dot.Length; i++) dot[i] = Make("Dot" + i, dots);
         CatapultDragScript drag = Add<CatapultDragScript>(catapult);
         drag.cameraScript = cameraMove;
         drag.catapultArm = arm;
         drag.armHeadTransform = Make("ArmHead", arm, 0, 2.5f).transform;
-        drag.launchPosition = Make("LaunchPosition", null, -20, -0.5f).transform;
-        drag.catJumpPosition = Make("CatJumpPosition", null, -22, -3).transform;
+        drag.launchPosition = Make("LaunchPosition", null, -8, -0.5f).transform;
+        drag.catJumpPosition = Make("CatJumpPosition", null, -10, -3).transform;
         drag.trajectoryDots = dot;
         drag._pullSpring = spring;
         drag.pullSpringDamping = 1;
@@ -277,7 +277,7 @@ public static class Scenes
         detection.targetPrefab = (GameObject)Resources.Load("MeteorTarget");
         Add<LevelTimer>(level).levelTimer = 60;
 
-        GameObject tree = Make("JointedTree1", level, 3, 0);
+        GameObject tree = Make("JointedTree1", level, 6, 0);
         tree.tag = "Jointed";
         Body(tree).isKinematic = true;
         BoxCollider2D trunk = Add<BoxCollider2D>(tree);
@@ -286,19 +286,19 @@ public static class Scenes
         Add<AudioSource>(tree);
         TreeSoundDetection sound = Add<TreeSoundDetection>(tree);
         sound.branchBreaking = Clip("branch");
-        GameObject branch = Make("JointedBranch", level, 3, 2);
+        GameObject branch = Make("JointedBranch", tree, 0, 2);
         Branch(branch, sound, 1, tree, new Vector2(0, 2));
         Body(Make("branch", branch, 1.2f, 0.2f)).isKinematic = true;
-        Branch(Make("UnbreakableBranch", level, 3, -1.5f), sound, 1000, tree, new Vector2(0, -1.5f));
+        Branch(Make("UnbreakableBranch", level, 6, -1.5f), sound, 1000, tree, new Vector2(0, -1.5f));
 
-        GameObject bird = Bird("Bird", level, 3, 2.7f);
+        GameObject bird = Bird("Bird", level, 6, 2.7f);
         HingeJoint2D perch = Add<HingeJoint2D>(branch);
         perch.connectedBody = bird.GetComponent<Rigidbody2D>();
         perch.anchor = new Vector2(0, 0.7f);
-        Bird("Bird2", level, 7, 1.5f).GetComponent<Rigidbody2D>().gravityScale = 0;
+        Bird("Bird2", level, 10, 1.5f).GetComponent<Rigidbody2D>().gravityScale = 0;
 
-        GameObject gravityBranch = Make("GravityBranch", level, 7, 0.5f);
-        GameObject twig = Make("Twig", level, 8.6f, 0.5f);
+        GameObject gravityBranch = Make("GravityBranch", level, 10, 0.5f);
+        GameObject twig = Make("Twig", level, 11.6f, 0.5f);
         GameObject leaves = Make("Leaves", gravityBranch, -0.5f, 0.5f);
         foreach (GameObject part in new[] { gravityBranch, twig })
         {
@@ -308,24 +308,24 @@ public static class Scenes
             Add<GravityEnablerScript>(part).children = part == twig ? new Transform[0] : new[] { twig.transform, leaves.transform };
         }
 
-        GameObject box = Make("Box", level, 9, -3);
+        GameObject box = Make("Box", level, 12, -3);
         Add<BoxCollider2D>(box);
         Add<BoxScript>(box).fragmentPrefab = ((GameObject)Resources.Load("Fragments")).transform;
 
-        GameObject boulder = Make("Boulder", level, 5, 5);
+        GameObject boulder = Make("Boulder", level, 8, 5);
         Body(boulder);
         Add<CircleCollider2D>(boulder).radius = 0.6f;
         BoulderScript boulderScript = Add<BoulderScript>(boulder);
         boulderScript._hinge1 = Add<HingeJoint2D>(boulder);
         boulderScript._hinge2 = Add<HingeJoint2D>(boulder);
 
-        GameObject bomb = Make("Bomb", level, 9, 3);
+        GameObject bomb = Make("Bomb", level, 12, 3);
         Add<BoxCollider2D>(bomb).isTrigger = true;
         Add<SpriteRenderer>(bomb);
         Add<Animator>(bomb).AddClipEvent("explode", "destroyTheBombObject", 0.5f);
         Add<BombScript>(bomb).explosionEmmiter = ((GameObject)Resources.Load("Explosion")).GetComponent<ParticleSystem>();
 
-        for (int i = 0; i < CatTypes.Length; i++) Cat(CatTypes[i], level, -32 + 2 * i);
+        for (int i = 0; i < CatTypes.Length; i++) Cat(CatTypes[i], level, -20 + 2 * i);
         return level;
     }
 
