@@ -300,6 +300,7 @@ public static class Scenes
         GameObject gravityBranch = Make("GravityBranch", level, 10, 0.5f);
         GameObject twig = Make("Twig", level, 11.6f, 0.5f);
         GameObject leaves = Make("Leaves", gravityBranch, -0.5f, 0.5f);
+        Body(leaves).gravityScale = 0;
         foreach (GameObject part in new[] { gravityBranch, twig })
         {
             part.tag = "TreeBranch";
