@@ -15,9 +15,20 @@ public class LaunchTests : GameTest
         Engine.Frames(250);
         Assert.Null(Find("Splash"));
         Assert.NotNull(Find("MenuPanel"));
+        Assert.True(Reported("log: FB.Init"));
         Assert.True(Reported("log: ad shown: Startup"));
         AudioSource music = Get<AudioSource>("LogoManager(Clone)");
         Assert.Equal("song0", music.clip.name);
         Assert.Equal(0.32f, music.volume);
+    }
+
+    [Fact]
+    public void NoStartAdOnceNoAdsIsBought()
+    {
+        Engine.Frames(100);
+        PlayerPrefs.SetInt("noAds", 1);
+        PastSplash();
+        Assert.NotNull(Find("MenuPanel"));
+        Assert.DoesNotContain(Engine.reports, r => r.StartsWith("log: ad shown"));
     }
 }
