@@ -120,7 +120,7 @@ namespace UnityEngine
             RunTimers();
             RunRoutines(false);
             Broadcast("LateUpdate");
-            foreach (ParticleSystem p in Live().SelectMany(g => g.GetComponents<ParticleSystem>()).ToList()) p.Tick(Time.deltaTime);
+            foreach (ParticleSystem p in All<ParticleSystem>().ToList()) p.Tick(Time.deltaTime);
             drawn.Clear();
             foreach (MonoBehaviour b in Behaviours().ToList())
             {
@@ -133,7 +133,7 @@ namespace UnityEngine
                 destroys.Remove(d);
                 d.action();
             }
-            foreach (Camera c in Live().SelectMany(g => g.GetComponents<Camera>()))
+            foreach (Camera c in All<Camera>())
             {
                 Vector3 last;
                 Vector3 now = c.transform.position;
@@ -155,9 +155,15 @@ namespace UnityEngine
             return objects.Where(g => !g.isPrefab && !g.destroyed && g.activeInHierarchy).ToList();
         }
 
+        // The components of that type on the active objects.
+        internal static IEnumerable<T> All<T>() where T : Component
+        {
+            return Live().SelectMany(g => g.GetComponents<T>());
+        }
+
         static IEnumerable<MonoBehaviour> Behaviours()
         {
-            return Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled && b.awoken);
+            return All<MonoBehaviour>().Where(b => b.enabled && b.awoken);
         }
 
         static bool Alive(MonoBehaviour b) { return !b.IsDestroyed() && b.enabled && b.gameObject.activeInHierarchy; }
@@ -334,16 +340,13 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            bool wasBuilding = building;
-            building = true;
             GameObject root = CloneObject(source, null, map);
             foreach (KeyValuePair<Object, Object> pair in map.ToList())
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
-            building = wasBuilding;
             root.name = source.name + "(Clone)";
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
-            if (!building && root.activeInHierarchy) Activated(root);
+            Activated(root);
             return map[original];
         }
 

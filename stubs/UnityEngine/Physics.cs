@@ -123,32 +123,27 @@ namespace UnityEngine
 
         internal static List<Collider2D> Colliders()
         {
-            return Engine.Live().SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
-        }
-
-        static IEnumerable<T> All<T>() where T : Component
-        {
-            return Engine.Live().SelectMany(g => g.GetComponents<T>());
+            return Engine.All<Collider2D>().Where(c => c.enabled).ToList();
         }
 
         static bool Held(Rigidbody2D body)
         {
-            return All<HingeJoint2D>().Any(h => h.enabled &&
+            return Engine.All<HingeJoint2D>().Any(h => h.enabled &&
                 (h.connectedBody == body || (h.connectedBody == null && h.gameObject == body.gameObject)));
         }
 
         internal static void Step(float dt)
         {
-            foreach (SpringJoint2D spring in All<SpringJoint2D>().Where(s => s.enabled && s.connectedBody != null))
+            foreach (SpringJoint2D spring in Engine.All<SpringJoint2D>().Where(s => s.enabled && s.connectedBody != null))
                 Turn(spring, dt);
-            foreach (Rigidbody2D body in All<Rigidbody2D>().ToList())
+            foreach (Rigidbody2D body in Engine.All<Rigidbody2D>().ToList())
             {
                 if (Held(body)) continue;
                 if (!body.isKinematic) body.velocity = body.velocity + gravity * (body.gravityScale * dt);
                 body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
                 if (!body.fixedAngle) body.transform.Rotate(0, 0, body.angularVelocity * dt);
             }
-            foreach (HingeJoint2D hinge in All<HingeJoint2D>().Where(h => h.enabled && h.connectedBody != null).ToList())
+            foreach (HingeJoint2D hinge in Engine.All<HingeJoint2D>().Where(h => h.enabled && h.connectedBody != null).ToList())
             {
                 Transform arm = hinge.transform, held = hinge.connectedBody.transform;
                 double a = arm.eulerAngles.z * Math.PI / 180;
@@ -230,7 +225,7 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             float best = float.MaxValue;
-            foreach (BoxCollider box in Engine.Live().SelectMany(g => g.GetComponents<BoxCollider>()))
+            foreach (BoxCollider box in Engine.All<BoxCollider>())
             {
                 Vector3 c = box.transform.position, s = box.transform.localScale;
                 float[] o = { origin.x, origin.y, origin.z }, d = { direction.x, direction.y, direction.z };
