@@ -110,6 +110,8 @@ public static class Player
         foreach (UILabel label in Engine.Live().SelectMany(g => g.GetComponents<UILabel>()))
             lines.Add("label " + label.name + ": \"" + label.text + "\" " + label.color);
         lines.AddRange(Engine.drawn.Select(d => "gui " + d));
+        foreach (AudioSource audio in Engine.Live().SelectMany(g => g.GetComponents<AudioSource>()).Where(a => a.isPlaying))
+            lines.Add("audio " + audio.name + ": " + (audio.clip != null ? audio.clip.name : "no clip") + " volume " + audio.volume);
         if (Camera.main != null)
             lines.Add("camera: " + Camera.main.transform.position + " size " + Camera.main.orthographicSize.ToString("F2"));
         lines.Add("score: " + GameState.sharedInstance().score);

@@ -9,7 +9,7 @@ public static class Program
 
     public static void Main()
     {
-        Engine.OnReport = Console.WriteLine;
+        Engine.OnReport = line => { Console.WriteLine(line); if (line == "quit") Environment.Exit(0); };
         Player.Start();
         Console.WriteLine(Help);
         string line;

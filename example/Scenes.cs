@@ -13,7 +13,7 @@ public static class Scenes
         Engine.AddPrefab("LogoManager", () =>
         {
             GameObject g = Make("LogoManager");
-            Add<AudioSource>(g);
+            Add<AudioSource>(g).loop = true;
             Add<LogoPrefab>(g).music = new List<AudioClip> { Clip("song0"), Clip("song1"), Clip("song2") };
             Add<NoDestroy>(g);
             return g;

@@ -61,12 +61,12 @@ public class CatapultDragScript : MonoBehaviour {
 			if (catapultArm.transform.eulerAngles.z < _throwAngle + 1) {
 				_shouldThrow = false;
 				HingeJoint2D joint =  catapultArm.GetComponent<HingeJoint2D>();
-				_catTransform = joint.connectedBody.transform;
 				// Guard runs after _shouldThrow is cleared, so a missing body cancels this throw
 				// rather than retrying every frame.
-				if (_catTransform == null) {
+				if (joint.connectedBody == null) {
 					return;
 				}
+				_catTransform = joint.connectedBody.transform;
 
 				joint.connectedBody = null;
 				joint.enabled = false;

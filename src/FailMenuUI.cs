@@ -6,6 +6,13 @@ public class FailMenuUI : MonoBehaviour {
 	public GUISkin nextBtnSkin;
 	public bool isNextLevelUnlocked;
 
+	void Start () {
+		// The game has 30 levels; after the last one (index 29) no next is offered.
+		if (GameState.sharedInstance().currentLevelIndex >= 29) {
+			isNextLevelUnlocked = false;
+		}
+	}
+
 	void OnGUI () {
 		float btnSize = (float)(Screen.width * 0.08);
 		

@@ -135,11 +135,15 @@ public class ScreenTests : GameTest
         Engine.Frame();
         Assert.Equal("Level 6 of 30", Label("LevelLabel"));
         Win();
-        Get<FailMenuUI>("FailMenu").isNextLevelUnlocked = false;
-        Engine.Frame();
-        Assert.DoesNotContain(Engine.drawn, d => d.skin == "next");
         TapGui("menu");
         Assert.Equal("MainScene", Engine.sceneName);
+        PlayLevel(29);
+        PlayerPrefs.SetInt("levelWins", 3);
+        Win();
+        Assert.Equal("LevelWin", Engine.sceneName);
+        Assert.DoesNotContain(Engine.drawn, d => d.skin == "next");
+        TapGui("replay");
+        Assert.Equal("Level 30 of 30", Label("LevelLabel"));
     }
 
     [Fact]

@@ -66,6 +66,7 @@ public class TutorialTests : GameTest
         TapEmpty();
         Assert.False(Shown("TargetTreeHint"));
         Assert.Equal(1, PlayerPrefs.GetInt("tutorialDone"));
+        Assert.DoesNotContain(Engine.reports, r => r.StartsWith("exception"));
     }
 
     [Fact]
