@@ -69,6 +69,8 @@ public class BirdScript : MonoBehaviour {
     }
 
     public void destroyTheBird() {
+        if (_shouldBlow)
+            return;
         feathersPrefab.position = transform.position;
         Instantiate(feathersPrefab);
         _shouldBlow = true;

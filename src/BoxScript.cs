@@ -6,6 +6,7 @@ using UnityEngine;
 public class BoxScript : MonoBehaviour {
     
     public Transform fragmentPrefab;
+    bool _didBreak;
 
     void OnCollisionEnter2D(Collision2D collision) {
         CatScript catScript = collision.gameObject.GetComponent<CatScript>();
@@ -15,6 +16,9 @@ public class BoxScript : MonoBehaviour {
     }
 
     public void destroyBox() {
+        if (_didBreak)
+            return;
+        _didBreak = true;
         // Adding score
         GameState.sharedInstance().addBoxKillScore();
         

@@ -340,9 +340,9 @@ public class CR_GameTutorial : MonoBehaviour
     IEnumerator ZoomInCamera()
     {
         var time = 0f;
-        // Mathf.Lerp clamps t to 1, so the size becomes exactly 5.2 on the frame time reaches 1,
-        // and the loop then ends.
-        while (Camera.main.orthographicSize != 5.2f)
+        // Mathf.Lerp clamps t to 1, so the size becomes 5.2 on the frame time reaches 1, and the
+        // loop ends then even if something else changes the size.
+        while (Camera.main.orthographicSize != 5.2f && time < 1)
         {
             if (time < 1)
             {
@@ -361,7 +361,7 @@ public class CR_GameTutorial : MonoBehaviour
     {
         var time = 0f;
 
-        while (Camera.main.orthographicSize != 5.98f)
+        while (Camera.main.orthographicSize != 5.98f && time < 1)
         {
             if (time < 1)
             {

@@ -141,7 +141,7 @@ public class CR_GameTutorial1 : MonoBehaviour
     IEnumerator ZoomInCamera()
     {
         var time = 0f;
-        while (Camera.main.orthographicSize != 5.2f)
+        while (Camera.main.orthographicSize != 5.2f && time < 1)
         {
             if (time < 1)
             {
@@ -156,7 +156,7 @@ public class CR_GameTutorial1 : MonoBehaviour
     {
         var time = 0f;
 
-        while (Camera.main.orthographicSize != 5.98f)
+        while (Camera.main.orthographicSize != 5.98f && time < 1)
         {
             if (time < 1)
             {

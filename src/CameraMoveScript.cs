@@ -192,16 +192,17 @@ public class CameraMoveScript : MonoBehaviour
             //normal position vector
             Vector2 position = finger0.position - finger1.position;
 
-            //extrapolate new vector based on current movement
-            Vector2 estimation = position + finger1.deltaPosition + finger1.deltaPosition;
+            //the vector before this frame's movement of both fingers
+            Vector2 estimation = position - finger0.deltaPosition + finger1.deltaPosition;
 
             //calculate zoom speed
             float zoomspeed = (finger0.deltaPosition.magnitude + finger1.deltaPosition.magnitude) / 2;
             float speedMod = 1.0f;
             speedMod = 3.0f;
 
-            // A shrinking estimate lowers the size. A growing one raises it only while _allowPan
-            // is true, so zooming out stops once both edges have been hit.
+            // Fingers moving apart (the earlier vector is shorter) lower the size. Moving together
+            // raises it only while _allowPan is true, so zooming out stops once both edges have
+            // been hit.
             if (estimation.magnitude < position.magnitude)
             {
                 zoomspeed *= -1;

@@ -341,7 +341,8 @@ public class CatScript : MonoBehaviour {
 
         // The black cat explodes on its first contact: everything within radius 3 is pushed with
         // force 140 and birds take 1100 damage.
-        if (catType == "BlackCat") {
+        if (catType == "BlackCat" && !_didActivateSuperPower) {
+            _didActivateSuperPower = true;
             Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, 3f);
             rigidbody2D.isKinematic = true;
             
@@ -374,10 +375,12 @@ public class CatScript : MonoBehaviour {
             audio.Play();
         }
 
-        if (catType == "GreenCat") {
-            // The green cat releases its gas only on a bird hit and fades away after 4 seconds.
+        if (catType == "GreenCat" && !_didActivateSuperPower) {
+            // The green cat releases its gas only on its first bird hit and fades away after 4
+            // seconds.
             if (collision.gameObject.tag != "Bird")
                 return; // only bird collision matters
+            _didActivateSuperPower = true;
             
             Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, 2f);
             rigidbody2D.isKinematic = true;

@@ -75,6 +75,8 @@ public class GravityEnablerScript : MonoBehaviour {
 		} else {
 			for (int i = 0; i < children.Length; i++) {
 				Transform child = children[i];
+				if (child == null || child.rigidbody2D == null)
+					continue;
 				child.rigidbody2D.gravityScale = 1;
 				GameState.sharedInstance().addBranchKillScore ();
 				force = (Vector2)(child.position - forcePoint);

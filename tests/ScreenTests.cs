@@ -99,6 +99,18 @@ public class ScreenTests : GameTest
         Assert.Equal(10, CamX, 3);
         Player.Pinch(100, 10);
         Assert.Equal(17.78f - 3f, Size, 2);
+        // Both fingers move left, the left one faster: they still move apart, so the size drops too.
+        for (int i = 1; i <= 10; i++)
+        {
+            Engine.touches = new[]
+            {
+                new Touch { fingerId = 0, position = new Vector2(540 - 10 * i, 360), deltaPosition = new Vector2(-10, 0), phase = TouchPhase.Moved },
+                new Touch { fingerId = 1, position = new Vector2(740 - 2 * i, 360), deltaPosition = new Vector2(-2, 0), phase = TouchPhase.Moved }
+            };
+            Engine.Frame();
+        }
+        Engine.touches = new Touch[0];
+        Assert.Equal(17.78f - 3f - 3.6f, Size, 2);
     }
 
     [Fact]

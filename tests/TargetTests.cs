@@ -46,6 +46,7 @@ public class TargetTests : GameTest
         Assert.Equal(0, white.gravityScale);
         Engine.Frames(25);
         Assert.Null(L("Box"));
+        Assert.Equal(500, Score);
 
         GameObject yellow = Fly("YellowCat", 8.6f, 7);
         Engine.Frames(2);
@@ -77,6 +78,23 @@ public class TargetTests : GameTest
         Assert.Equal(1000, red.rigidbody2D.mass);
         Assert.False(L("Bomb").GetComponent<SpriteRenderer>().enabled);
         Assert.DoesNotContain(Engine.reports, r => r.StartsWith("exception"));
+    }
+
+    [Fact]
+    public void GreenGasAndBlackBlastFireOnlyOnTheFirstContact()
+    {
+        PlayLevel(1);
+        GameObject green = Fly("GreenCat", 10, 3.4f);
+        Engine.Frames(25);
+        Assert.Null(L("Bird2"));
+        Bump(green, L("Bird").transform.position + new Vector3(0, 0.8f));
+        Assert.Null(L("Bird"));
+        Assert.Single(green.GetComponent<Animator>().triggers, t => t == "Fade");
+
+        GameObject black = Fly("BlackCat", 12, -2.2f);
+        Engine.Frame();
+        Bump(black, L("Boulder").transform.position + new Vector3(0.9f, 0));
+        Assert.Single(black.GetComponent<Animator>().triggers, t => t == "Explode");
     }
 
     [Fact]

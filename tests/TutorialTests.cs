@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -97,6 +98,20 @@ public class TutorialTests : GameTest
         Player.Click("TutorialNextButton");
         Assert.Null(Find("TutorialPanel"));
         Assert.DoesNotContain(Engine.reports, r => r.StartsWith("exception"));
+    }
+
+    [Fact]
+    public void Level1TutorialCatPressDuringTheZoomInAndAPinchDuringTheZoomOutDoNotFreeze()
+    {
+        PastSplash();
+        PlayerPrefs.SetInt("tutorialDone", 0);
+        Player.Click("PlayButton");
+        Player.Click("Level2Button");
+        Engine.Frames(5);
+        TapWorld(Find("OpenButton").transform.position, "Camera");
+        Vector3 red = Find("CatPanel").transform.Find("RedCat").position;
+        Assert.True(Task.Run(() => { TapWorld(red, "Camera"); Player.Pinch(100, 60); }).Wait(10000), "the game froze");
+        Assert.Equal(1, PlayerPrefs.GetInt("tutorialDone"));
     }
 
     [Fact]
