@@ -101,7 +101,7 @@ public class TutorialTests : GameTest
     }
 
     [Fact]
-    public void Level1TutorialCatPressDuringTheZoomInAndAPinchDuringTheZoomOutDoNotFreeze()
+    public async Task Level1TutorialCatPressDuringTheZoomInAndAPinchDuringTheZoomOutDoNotFreeze()
     {
         PastSplash();
         PlayerPrefs.SetInt("tutorialDone", 0);
@@ -110,7 +110,8 @@ public class TutorialTests : GameTest
         Engine.Frames(5);
         TapWorld(Find("OpenButton").transform.position, "Camera");
         Vector3 red = Find("CatPanel").transform.Find("RedCat").position;
-        Assert.True(Task.Run(() => { TapWorld(red, "Camera"); Player.Pinch(100, 60); }).Wait(10000), "the game froze");
+        Task play = Task.Run(() => { TapWorld(red, "Camera"); Player.Pinch(100, 60); });
+        Assert.Same(play, await Task.WhenAny(play, Task.Delay(10000)));
         Assert.Equal(1, PlayerPrefs.GetInt("tutorialDone"));
     }
 
