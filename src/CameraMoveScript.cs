@@ -27,7 +27,7 @@ public class CameraMoveScript : MonoBehaviour
     private float _initialCameraSize;
     private bool _gotCloseEnough;
     private bool _lastGestureWasPan;
-    private float _max_cameraSize = 1000.0f;
+    private float _maxCameraSize = 1000.0f;
     public bool _allowPan = true;
     private int _panSign = 1;
 
@@ -217,10 +217,10 @@ public class CameraMoveScript : MonoBehaviour
                 return;
             }
 
-            // The size is kept between 9.48 and _max_cameraSize. makeSureCameraIsInBounds lowers
+            // The size is kept between 9.48 and _maxCameraSize. makeSureCameraIsInBounds lowers
             // that maximum to the size at which both edges overflowed.
             Camera.main.orthographicSize = Mathf.Max(Camera.main.orthographicSize, _initialCameraSize);
-            Camera.main.orthographicSize = Mathf.Min(Camera.main.orthographicSize, _max_cameraSize);
+            Camera.main.orthographicSize = Mathf.Min(Camera.main.orthographicSize, _maxCameraSize);
 
 
             makeSureCameraIsInBounds();
@@ -243,9 +243,9 @@ public class CameraMoveScript : MonoBehaviour
                 return;
             }
         
-            float speedTreshold = 3.0f;
+            float speedThreshold = 3.0f;
             float speedAbs = Mathf.Abs(Camera.main.velocity.x);
-            if( speedAbs < speedTreshold )
+            if( speedAbs < speedThreshold )
             {
                 return;
             }
@@ -353,7 +353,7 @@ public class CameraMoveScript : MonoBehaviour
         // cap, and once the tutorial is done panning is also turned off.
         if (rightSided >= 2)
         {
-            _max_cameraSize = Camera.main.orthographicSize;
+            _maxCameraSize = Camera.main.orthographicSize;
             // This needs a scene object named "Tutorial" carrying CR_GameTutorial.
             if (CR_GameTutorial.Instance.isTutorialDone)
                 _allowPan = false;

@@ -104,8 +104,8 @@ public class CatScript : MonoBehaviour {
             // axis.
             tempGas.x += Random.Range(-offset, offset) / 10f;
             tempGas.y += Random.Range(-offset, offset) / 10f;
-            ParticleSystem emmiter = Instantiate((greenGas), tempGas, transform.rotation) as ParticleSystem;
-            emmiter.renderer.sortingLayerName = "Catapult";
+            ParticleSystem emitter = Instantiate((greenGas), tempGas, transform.rotation) as ParticleSystem;
+            emitter.renderer.sortingLayerName = "Catapult";
             
             Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, 2f);
             damageColliders(hitColliders, -1f);

@@ -21,20 +21,20 @@ public class FailMenuUI : MonoBehaviour {
 		
 		// Buttons sit on a row at two thirds of the screen height, each 8% of the screen width
 		// wide.
-		float _btnY = 2 * Screen.height / 3 - btnSize / 2;
+		float btnY = 2 * Screen.height / 3 - btnSize / 2;
 		
 		float btnX = Screen.width / 2 - btnSpacing - btnSize/2;
 		// With no next button the pair shifts right by half a spacing so it stays centred.
 		if (!isNextLevelUnlocked) {
 			btnX += btnSpacing / 2.0f;
 		}
-		Rect btnMenuRect = new Rect(btnX, _btnY, btnSize, btnSize);
+		Rect btnMenuRect = new Rect(btnX, btnY, btnSize, btnSize);
 		if (GUI.Button(btnMenuRect, "")) {
 			Application.LoadLevel("MainScene");
 		}
 		
 		GUI.skin = replayBtnSkin;
-		Rect btnRestartRect = new Rect(btnX + btnSpacing, _btnY, btnSize, btnSize);
+		Rect btnRestartRect = new Rect(btnX + btnSpacing, btnY, btnSize, btnSize);
 		if (GUI.Button(btnRestartRect,"")) {
 			Application.LoadLevel("GameScene");
 		}
@@ -44,7 +44,7 @@ public class FailMenuUI : MonoBehaviour {
 		}
 		
 		GUI.skin = nextBtnSkin;
-		Rect btnNextRect = new Rect(btnX + 2.0f * btnSpacing, _btnY, btnSize, btnSize);
+		Rect btnNextRect = new Rect(btnX + 2.0f * btnSpacing, btnY, btnSize, btnSize);
 		if (GUI.Button(btnNextRect,"")) {
 			GameState.sharedInstance().currentLevelIndex++;
 			Application.LoadLevel("GameScene");

@@ -10,18 +10,18 @@ public class TreeSoundDetection : MonoBehaviour {
 
 	public AudioClip branchBreaking;
 	public bool isPlayingSound;
-	float timerForPlaingSound;
+	float timerForPlayingSound;
 
 	// Use this for initialization
 	void Start () {
 		isPlayingSound = false;
-		timerForPlaingSound = 0;
+		timerForPlayingSound = 0;
 		audSource = gameObject.GetComponent<AudioSource>();
 	}
 
 	void LateUpdate () {
 		if(isPlayingSound){
-			if(Time.time > timerForPlaingSound){
+			if(Time.time > timerForPlayingSound){
 				isPlayingSound = false;
 			}
 		}
@@ -31,7 +31,7 @@ public class TreeSoundDetection : MonoBehaviour {
 		if(!isPlayingSound){
 			audSource.clip = branchBreaking;
 			audSource.Play ();
-			timerForPlaingSound = Time.time + branchBreaking.length;
+			timerForPlayingSound = Time.time + branchBreaking.length;
 			isPlayingSound = true;
 		}
 	}

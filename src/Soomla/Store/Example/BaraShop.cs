@@ -13,7 +13,7 @@ using UnityEngine;
 		
 		private LogoPrefab buyer;
 		
-		private string curentContent = "white_cats";
+		private string currentContent = "white_cats";
 		private int orderContent = -1;
 		
 		
@@ -39,7 +39,7 @@ using UnityEngine;
 			previousSelectedCategory.SetActive(false);
 			currentlySelectedCategory.SetActive(true);
 			selectBar.SetActive(true);
-			curentContent = _contentID;
+			currentContent = _contentID;
 			
 			if(_contentID == "noAds") {
 				// A missing key reads as 0, keeping the ad-removal panel shown.
@@ -66,7 +66,7 @@ using UnityEngine;
 			
 			// 0 buys ad removal; otherwise e.g. 2 and white_cats give "2_white_cats".
 			if(orderContent != 0) {
-				string _tempContainer = _orderID+"_"+curentContent;
+				string _tempContainer = _orderID+"_"+currentContent;
 				
 				Debug.Log("The order is "+ _tempContainer);
 				
