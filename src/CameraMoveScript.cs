@@ -21,7 +21,7 @@ public class CameraMoveScript : MonoBehaviour
     /// </summary>
     public float maxX;
     public float minX;
-    private float _initialCameraPixelWidth;
+    private float _initialRightEdgeX;
     private float _initialMaxX;
     private float _initialMinX;
     private float _initialCameraSize;
@@ -36,7 +36,7 @@ public class CameraMoveScript : MonoBehaviour
     {
         // World x of the screen's right edge at start. It is used as the margin added beyond the
         // bounds.
-        _initialCameraPixelWidth = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, -transform.position.z)).x;
+        _initialRightEdgeX = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, -transform.position.z)).x;
         _initialMaxX = maxX;
         _initialMinX = minX;
         // This is the zoom-in floor for pinch and the threshold in encapsulateTarget.
@@ -237,8 +237,8 @@ public class CameraMoveScript : MonoBehaviour
             _lastGestureWasPan = false;
             
             // Inertia runs only for free panning with no follow target.
-            bool c = _allowPan && (target == null);
-            if (!c)
+            bool canCoast = _allowPan && (target == null);
+            if (!canCoast)
             {
                 return;
             }
@@ -289,23 +289,23 @@ public class CameraMoveScript : MonoBehaviour
 
     /// <summary>
     /// Keeps the visible edges within the initial bounds widened by the start-time right-edge x.
-    /// The camera is shifted back and the limit pinned to the new position. rightSided counts how
+    /// The camera is shifted back and the limit pinned to the new position. corrections counts how
     /// many corrections were made.
     /// </summary>
     void makeSureCameraIsInBounds()
     {
         
-        Vector3 c = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, -transform.position.z));
-        Vector3 b = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, -transform.position.z));
+        Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, -transform.position.z));
+        Vector3 bottomLeft = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, -transform.position.z));
 
-        float right = _initialCameraPixelWidth + _initialMaxX;
-        int rightSided = 0;
-        if( c.x > right )
+        float right = _initialRightEdgeX + _initialMaxX;
+        int corrections = 0;
+        if( topRight.x > right )
         {
             
-            transform.position = new Vector3( ( transform.position.x - ( c.x - right ) ), transform.position.y, transform.position.z);
+            transform.position = new Vector3( ( transform.position.x - ( topRight.x - right ) ), transform.position.y, transform.position.z);
             maxX = transform.position.x;
-            ++rightSided;
+            ++corrections;
             iTween it = gameObject.GetComponent<iTween>();
             if (it != null)
             {
@@ -320,20 +320,20 @@ public class CameraMoveScript : MonoBehaviour
             maxX = _initialMaxX;
         }        
 
-        float bleft = _initialMinX - _initialCameraPixelWidth;
-        if (b.x < bleft)
+        float left = _initialMinX - _initialRightEdgeX;
+        if (bottomLeft.x < left)
         {
-            transform.position = new Vector3((transform.position.x + (bleft - b.x)), transform.position.y, transform.position.z);
+            transform.position = new Vector3((transform.position.x + (left - bottomLeft.x)), transform.position.y, transform.position.z);
             minX = transform.position.x;
-            ++rightSided;
+            ++corrections;
             stopTween();
             // The left shift can push the right edge out, so it is measured again.
-            c = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, -transform.position.z));
-            if (c.x > right)
+            topRight = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, Camera.main.pixelHeight, -transform.position.z));
+            if (topRight.x > right)
             {
-                transform.position = new Vector3((transform.position.x - (c.x - right)), transform.position.y, transform.position.z);
+                transform.position = new Vector3((transform.position.x - (topRight.x - right)), transform.position.y, transform.position.z);
                 maxX = transform.position.x;
-                ++rightSided;
+                ++corrections;
                 iTween it = gameObject.GetComponent<iTween>();
                 if (it != null)
                 {
@@ -351,7 +351,7 @@ public class CameraMoveScript : MonoBehaviour
 
         // When both sides overflow, the view is as wide as allowed. That size becomes the zoom-out
         // cap, and once the tutorial is done panning is also turned off.
-        if (rightSided >= 2)
+        if (corrections >= 2)
         {
             _maxCameraSize = Camera.main.orthographicSize;
             // This needs a scene object named "Tutorial" carrying CR_GameTutorial.

@@ -8,7 +8,7 @@ public class MeteorBehavior : MonoBehaviour {
 
 	public Vector3 target;
 	bool startAttacking;
-	bool justCheck;
+	bool isFalling;
 	public float speed;
 
 	Vector3 direction;
@@ -29,7 +29,7 @@ public class MeteorBehavior : MonoBehaviour {
 	// Use this for initialization
 	void Awake() {
 		startAttacking = false;
-		justCheck = false;
+		isFalling = false;
 		objectRigidBody = gameObject.GetComponent<Rigidbody2D>();
 		audSource = gameObject.GetComponent<AudioSource>();
 		shouldDestroyMeteor = false;
@@ -50,13 +50,13 @@ public class MeteorBehavior : MonoBehaviour {
 			// direction points from target to meteor, hence the negated speed. Its length is the
 			// full start-to-target distance, so farther targets fall faster.
 			objectRigidBody.velocity = direction * -speed/2 * Time.deltaTime;
-			justCheck = true;
+			isFalling = true;
 			audSource.clip = fallingMeteorSound;
 			audSource.Play();
 			audSource.loop = true;
 
 		}
-		if(justCheck)
+		if(isFalling)
 		{
 			float distance = Vector2.Distance(transform.position, target);
 			// Passing below the target's height also counts as arrival, so a meteor that
@@ -66,7 +66,7 @@ public class MeteorBehavior : MonoBehaviour {
 				audSource.loop = false;
 				audSource.clip = explodeMeteorSound;
 				audSource.Play();
-				justCheck = false;
+				isFalling = false;
 				objectRigidBody.velocity = Vector2.zero;
 				meteorBody.SetActive(false);
 				explosionAnim.gameObject.SetActive(true);
@@ -76,9 +76,9 @@ public class MeteorBehavior : MonoBehaviour {
 			}
 
 		}
-		// justCheck is false only after impact (or before launch); shouldDestroyMeteor keeps this
+		// isFalling is false only after impact (or before launch); shouldDestroyMeteor keeps this
 		// from firing before any impact.
-		if(!justCheck && shouldDestroyMeteor && Time.time > meteorTimer){
+		if(!isFalling && shouldDestroyMeteor && Time.time > meteorTimer){
 			DestroyMeteor();
 		}
 		// Runs every frame, including while idle and during the explosion delay, clearing a
@@ -95,12 +95,12 @@ public class MeteorBehavior : MonoBehaviour {
 		damageColliders(hitColliders, 140f);
 
 		for(int i = 0; i < hitColliders.Length; i++){
-			Collider2D tmpCollider = hitColliders[i];
-			if(tmpCollider.rigidbody2D == null)
+			Collider2D hitCollider = hitColliders[i];
+			if(hitCollider.rigidbody2D == null)
 				continue;
 			// Birds in the blast radius take a flat 1100 damage on top of any push.
-			if(tmpCollider.gameObject.tag == "Bird"){
-				BirdScript bird = tmpCollider.gameObject.GetComponent<BirdScript>();
+			if(hitCollider.gameObject.tag == "Bird"){
+				BirdScript bird = hitCollider.gameObject.GetComponent<BirdScript>();
 				if(bird){
 					bird.addDamage(1100);
 				}
@@ -123,23 +123,23 @@ public class MeteorBehavior : MonoBehaviour {
 
 	void destroyAllInMeteorPath(){
 		Collider2D [] hitColliders = Physics2D.OverlapCircleAll(transform.position, 0.6f);
-		foreach(Collider2D tmpCollider in hitColliders){
+		foreach(Collider2D hitCollider in hitColliders){
 			// Objects on layer 12 are skipped by the path sweep.
-			if(tmpCollider.gameObject.layer == 12)
+			if(hitCollider.gameObject.layer == 12)
 				continue;
-			GravityEnablerScript gES = tmpCollider.gameObject.GetComponent<GravityEnablerScript>();
-			BirdScript BS = tmpCollider.gameObject.GetComponent<BirdScript>();
-			BoxScript boxScript = tmpCollider.gameObject.GetComponent<BoxScript>();
-			BoulderScript boulderScript = tmpCollider.gameObject.GetComponent<BoulderScript>();
-			BombScript bombScript = tmpCollider.gameObject.GetComponent<BombScript>();
-			JointedBranch jointedBranch = tmpCollider.gameObject.GetComponent<JointedBranch>();
+			GravityEnablerScript gravityEnablerScript = hitCollider.gameObject.GetComponent<GravityEnablerScript>();
+			BirdScript birdScript = hitCollider.gameObject.GetComponent<BirdScript>();
+			BoxScript boxScript = hitCollider.gameObject.GetComponent<BoxScript>();
+			BoulderScript boulderScript = hitCollider.gameObject.GetComponent<BoulderScript>();
+			BombScript bombScript = hitCollider.gameObject.GetComponent<BombScript>();
+			JointedBranch jointedBranch = hitCollider.gameObject.GetComponent<JointedBranch>();
 			// Only the first matching component type is acted on per collider, checked in this
 			// order.
-			if(gES != null){
-				gES.enableGravityAndApplyForceFromPoint(transform.position);
+			if(gravityEnablerScript != null){
+				gravityEnablerScript.enableGravityAndApplyForceFromPoint(transform.position);
 			}
-			else if(BS != null){
-				BS.destroyTheBird();
+			else if(birdScript != null){
+				birdScript.destroyTheBird();
 			}
 			else if(boxScript != null){
 				boxScript.destroyBox();
@@ -162,43 +162,43 @@ public class MeteorBehavior : MonoBehaviour {
 	/// </summary>
 	void damageColliders(Collider2D []hitColliders,float forceMultiplier){
 		for(int i = 0; i < hitColliders.Length; i++){
-			Collider2D tmpCollider = hitColliders[i];
-			if(tmpCollider.rigidbody2D == null)
+			Collider2D hitCollider = hitColliders[i];
+			if(hitCollider.rigidbody2D == null)
 				continue;
-			GravityEnablerScript gES = tmpCollider.gameObject.GetComponent<GravityEnablerScript>();
-			if(gES != null){
-				gES.enableGravityAndApplyForceFromPoint(transform.position);
+			GravityEnablerScript gravityEnablerScript = hitCollider.gameObject.GetComponent<GravityEnablerScript>();
+			if(gravityEnablerScript != null){
+				gravityEnablerScript.enableGravityAndApplyForceFromPoint(transform.position);
 			}
-			BoulderScript boulderScript = tmpCollider.gameObject.GetComponent<BoulderScript>();
+			BoulderScript boulderScript = hitCollider.gameObject.GetComponent<BoulderScript>();
 			if(boulderScript != null){
 				boulderScript.breakBoulderWithForce(transform.position);
 			}
-			BombScript bombScript = tmpCollider.gameObject.GetComponent<BombScript>();
+			BombScript bombScript = hitCollider.gameObject.GetComponent<BombScript>();
 			if(bombScript != null){
 				bombScript.blow();
 			}
-			BirdScript birdScript = tmpCollider.gameObject.GetComponent<BirdScript>();
+			BirdScript birdScript = hitCollider.gameObject.GetComponent<BirdScript>();
 			if(birdScript && forceMultiplier == -1f){
 				birdScript.addDamage(20);
 			}
-			JointedBranch jntBranch = tmpCollider.gameObject.GetComponent<JointedBranch>();
-			if(jntBranch != null){
+			JointedBranch jointedBranch = hitCollider.gameObject.GetComponent<JointedBranch>();
+			if(jointedBranch != null){
 				if(forceMultiplier < 0){
 					// The cast binds before the multiply: -3.7 becomes -3, then 3.
 					int dmgToBranch = (int)forceMultiplier*-1;
-					jntBranch.addDmg(dmgToBranch);
+					jointedBranch.addDmg(dmgToBranch);
 				}
 				else{
-					jntBranch.dropTheBranch();
+					jointedBranch.dropTheBranch();
 				}
 			}
 			if(forceMultiplier > 0){
 				// Direction is from the meteor outward, so bodies are pushed away from the blast
 				// centre.
-				Vector2 direction = tmpCollider.transform.position - transform.position;
+				Vector2 direction = hitCollider.transform.position - transform.position;
 				direction.Normalize();
 				direction *= forceMultiplier;
-				tmpCollider.rigidbody2D.AddForce(direction);
+				hitCollider.rigidbody2D.AddForce(direction);
 			}
 		}
 	}

@@ -56,24 +56,24 @@ public class PauseMenuUI : MonoBehaviour {
 			Application.LoadLevel("LevelSelectScene");
 		}
 
-		float scalarl = 1.326f;
+		float socialAspect = 1.326f;
 
 		float sizeBtn = (float) (Screen.width * 0.036);
 		// Social buttons are 1.326 times wider than tall.
-		float social_offSet = sizeBtn * scalarl;
+		float socialWidth = sizeBtn * socialAspect;
 		float social_defaultDistance = (float)(Screen.height * 0.86);
 
 		float normalDistance = (float)(Screen.width * 0.002);
 		float moveForSocial = (float)(Screen.width * 0.07);
 
 		GUI.skin = facebookBtnSkin;
-		Rect rectToGUI = new Rect(normalDistance, social_defaultDistance,social_offSet,sizeBtn);
+		Rect rectToGUI = new Rect(normalDistance, social_defaultDistance,socialWidth,sizeBtn);
 		if(GUI.Button(rectToGUI,string.Empty)){
 			GameState.sharedInstance().CallFBLogin();
 		}
 
 		GUI.skin = mailBtnSkin;
-		rectToGUI = new Rect(normalDistance + moveForSocial, social_defaultDistance,social_offSet,sizeBtn);
+		rectToGUI = new Rect(normalDistance + moveForSocial, social_defaultDistance,socialWidth,sizeBtn);
 		if(GUI.Button(rectToGUI,string.Empty)){
 			GameState.sharedInstance().mail();
 		}
@@ -82,7 +82,7 @@ public class PauseMenuUI : MonoBehaviour {
 		// Advances the x offset once here, so adding moveForSocial again places this third button
 		// two steps right of the first.
 		normalDistance = normalDistance + moveForSocial;
-		rectToGUI = new Rect(normalDistance + moveForSocial, social_defaultDistance,social_offSet,sizeBtn);
+		rectToGUI = new Rect(normalDistance + moveForSocial, social_defaultDistance,socialWidth,sizeBtn);
 		if(GUI.Button(rectToGUI,string.Empty)){
 			GameState.sharedInstance().shareToTwitter();
 		}

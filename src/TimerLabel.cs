@@ -19,25 +19,25 @@ public class TimerLabel : MonoBehaviour {
 			labelTimer = timer - Time.time;
 			if(labelTimer < 6)
 				labelShown.color = Color.red;
-			string teststring = labelTimer.ToString();
+			string timerText = labelTimer.ToString();
 			// Keeps only the integer digits from the float text, e.g. 7.83 shows "7" and 12.4
 			// shows "12".
-			if(teststring.Length > 2){
+			if(timerText.Length > 2){
 				if(labelTimer < 10)
-					teststring = teststring.Substring(0,1);
+					timerText = timerText.Substring(0,1);
 				else
-					teststring = teststring.Substring(0,2);
+					timerText = timerText.Substring(0,2);
 			}
-			labelShown.text = teststring;
+			labelShown.text = timerText;
 			// At under 0.1 s the level counts as lost and the result scene loads.
 			if(labelTimer < 0.1f){
 				startTimer = false;
 				labelTimer = 0;
-				teststring = labelTimer.ToString();
-				if(teststring.Length > 2){
-					teststring = teststring.Substring(0,2);
+				timerText = labelTimer.ToString();
+				if(timerText.Length > 2){
+					timerText = timerText.Substring(0,2);
 				}
-				labelShown.text = teststring;
+				labelShown.text = timerText;
 				Debug.Log("Ar trebui sa se termine");
 				GameState.sharedInstance().gameLost = true;
 				Application.LoadLevel("LevelWin");
@@ -58,13 +58,13 @@ public class TimerLabel : MonoBehaviour {
 		labelTimer = timer - Time.time;
 		if(labelTimer < 6)
 			labelShown.color = Color.red;
-		string teststring = labelTimer.ToString();
-		if(teststring.Length > 2){
+		string timerText = labelTimer.ToString();
+		if(timerText.Length > 2){
 			if(labelTimer < 10)
-				teststring = teststring.Substring(0,1);
+				timerText = timerText.Substring(0,1);
 			else
-				teststring = teststring.Substring(0,2);
+				timerText = timerText.Substring(0,2);
 		}
-		labelShown.text = teststring;
+		labelShown.text = timerText;
 	}
 }

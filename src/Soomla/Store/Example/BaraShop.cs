@@ -66,11 +66,11 @@ using UnityEngine;
 			
 			// 0 buys ad removal; otherwise e.g. 2 and white_cats give "2_white_cats".
 			if(orderContent != 0) {
-				string _tempContainer = _orderID+"_"+currentContent;
+				string itemId = _orderID+"_"+currentContent;
 				
-				Debug.Log("The order is "+ _tempContainer);
+				Debug.Log("The order is "+ itemId);
 				
-				buyer.BuyTheStuff(_tempContainer);
+				buyer.BuyTheStuff(itemId);
 				}
 			else {
 				
