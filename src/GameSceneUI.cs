@@ -14,7 +14,7 @@ public class GameSceneUI : MonoBehaviour {
 	public float meteorDistanceUp;
 	public MeteorButton meteorButton;
 	public List<GameObject> interfaceButtons;
-	private LogoPrefab levelSender;
+	private LogoPrefab logoPrefab;
 	public List<string> levels;
 	public UILabel currentLevelLabel;
 	private bool loseScreen;
@@ -40,19 +40,19 @@ public class GameSceneUI : MonoBehaviour {
 		int realLevel = index + 1;
 		currentLevelLabel.text = "Level " + realLevel + " of 30";
 
-		levelSender = GameObject.Find ("LogoManager(Clone)").GetComponent<LogoPrefab>();
+		logoPrefab = GameObject.Find ("LogoManager(Clone)").GetComponent<LogoPrefab>();
 
 		// Indices 15 and above (levels 16 to 30) use the second world and song.
 		if (index > 14) {
 			GameObject newWorldPrefab = (GameObject)Resources.Load("World2Prefab");
 			GameObject.Instantiate(newWorldPrefab, Vector3.zero, Quaternion.identity);
-			levelSender.SwitchSong(2);
+			logoPrefab.SwitchSong(2);
 		}
 
 		else {
 			GameObject newWorldPrefab = (GameObject)Resources.Load("World1Prefab");
 			GameObject.Instantiate(newWorldPrefab, Vector3.zero, Quaternion.identity);
-			levelSender.SwitchSong(1);
+			logoPrefab.SwitchSong(1);
 		}
 
 		// State is reset before branches are gathered so the new tree's branches are recorded.
@@ -60,8 +60,8 @@ public class GameSceneUI : MonoBehaviour {
 		GameState.sharedInstance().treeBranches = GameObject.FindGameObjectsWithTag("TreeBranch");
 
 		shopActive = false;
-		levelSender.GetPanel (thePanel, interfaceButtons[2]);
-		levelSender.ChangeLabels ();
+		logoPrefab.GetPanel (thePanel, interfaceButtons[2]);
+		logoPrefab.ChangeLabels ();
 
 		if (actualTree.name == "Level1(Clone)") {
 			NextTutorial();
@@ -124,7 +124,7 @@ public class GameSceneUI : MonoBehaviour {
 			GameState.sharedInstance().gamePaused = false;
 			shopTable.SetActive(false);
 		}
-		levelSender.ChangeLabels ();
+		logoPrefab.ChangeLabels ();
 	}
 
 	public void hidePauseMenu() {

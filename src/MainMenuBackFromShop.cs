@@ -13,9 +13,9 @@ public class MainMenuBackFromShop : MonoBehaviour {
 		menuInterface.SetActive(true);
 		shopInterface.SetActive(false);
 		
-		LogoPrefab catLabel = GameObject.Find("LogoManager(Clone)").GetComponent<LogoPrefab>();
+		LogoPrefab logoPrefab = GameObject.Find("LogoManager(Clone)").GetComponent<LogoPrefab>();
 		
 		// Labels refresh after leaving the shop; the LogoManager clone must exist.
-		catLabel.ChangeLabels();
+		logoPrefab.ChangeLabels();
 	}
 }

@@ -6,8 +6,8 @@ public class MainMenuButton : MonoBehaviour {
 	/// Switches back to song 0 before loading the main menu.
 	/// </summary>
 	void OnClick() {
-		LogoPrefab levelSelector = GameObject.Find ("LogoManager(Clone)").GetComponent<LogoPrefab>();
-		levelSelector.SwitchSong (0);
+		LogoPrefab logoPrefab = GameObject.Find ("LogoManager(Clone)").GetComponent<LogoPrefab>();
+		logoPrefab.SwitchSong (0);
 		Application.LoadLevel("MainScene");
 	}
 }
