@@ -16,8 +16,7 @@ public class BirdScript : MonoBehaviour {
     
     void Start() {
         _animator = gameObject.GetComponent<Animator>();
-        GameObject go = GameObject.FindGameObjectWithTag("Catapult");
-        _catapultScript = go.GetComponent<CatapultDragScript>();
+        _catapultScript = GameObject.FindGameObjectWithTag("Catapult").GetComponent<CatapultDragScript>();
     }
 
     void Update() {

@@ -59,7 +59,7 @@ public class CR_GameTutorial : MonoBehaviour
         {
             if (levelTimer == null)
             {
-                levelTimer = FindObjectOfType<LevelTimer>() as LevelTimer;
+                levelTimer = FindObjectOfType<LevelTimer>();
             }
             return levelTimer;
         }
@@ -90,7 +90,7 @@ public class CR_GameTutorial : MonoBehaviour
             isTutorialDone = true;
         }
 
-        catapultDragScript = FindObjectOfType<CatapultDragScript>() as CatapultDragScript;
+        catapultDragScript = FindObjectOfType<CatapultDragScript>();
         // Outside the tutorial, cat loading is enabled at once. Inside it, Phase1 blocks loading
         // until ZoomInCamera finishes.
         if (!isTutorialDone && GameState.sharedInstance().currentLevelIndex == 0)

@@ -22,7 +22,7 @@ public class CR_GameTutorial1 : MonoBehaviour
         {
             if (levelTimer == null)
             {
-                levelTimer = FindObjectOfType<LevelTimer>() as LevelTimer;
+                levelTimer = FindObjectOfType<LevelTimer>();
             }
             return levelTimer;
 
@@ -49,7 +49,7 @@ public class CR_GameTutorial1 : MonoBehaviour
             isTutorialDone = true;
         }
 
-        catapultDragScript = FindObjectOfType<CatapultDragScript>() as CatapultDragScript;
+        catapultDragScript = FindObjectOfType<CatapultDragScript>();
         if (!isTutorialDone && GameState.sharedInstance().currentLevelIndex == 1)
         {
             Phase1();

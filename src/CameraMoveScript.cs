@@ -52,8 +52,7 @@ public class CameraMoveScript : MonoBehaviour
     {        
         if (grayOverlay != null)
         {
-            bool pauseFlag = GameState.sharedInstance().gamePaused;
-            if (pauseFlag)
+            if (GameState.sharedInstance().gamePaused)
             {
                 grayOverlay.gameObject.SetActive(true);
             }
@@ -78,9 +77,7 @@ public class CameraMoveScript : MonoBehaviour
                 target = null;
 
                 didBreakDrag = true;
-                GameObject go = this.gameObject;
-
-                iTween it = go.GetComponent<iTween>();
+                iTween it = gameObject.GetComponent<iTween>();
                 if (it != null)
                 {
                     if (it._name == "camReturn")
@@ -197,8 +194,7 @@ public class CameraMoveScript : MonoBehaviour
 
             //calculate zoom speed
             float zoomspeed = (finger0.deltaPosition.magnitude + finger1.deltaPosition.magnitude) / 2;
-            float speedMod = 1.0f;
-            speedMod = 3.0f;
+            float speedMod = 3.0f;
 
             // Fingers moving apart (the earlier vector is shorter) lower the size. Moving together
             // raises it only while _allowPan is true, so zooming out stops once both edges have
@@ -390,14 +386,14 @@ public class CameraMoveScript : MonoBehaviour
 
         Vector2 difference = target.position - transform.position;
         float mag = difference.magnitude;
-        float gotcloseSize = 0 + 0.4f ;
+        float gotcloseSize = 0.4f;
 
         // Moves 20% of the gap per call, at least 0.4 units. A gap of 5 gives a step of 1, and a
         // gap of 1 gives 0.2, raised to 0.4. Once within 0.4, _gotCloseEnough is set and later
         // calls snap straight to the target.
         if ( mag > gotcloseSize && !_gotCloseEnough )
         {
-            Vector2 pos = (difference) * 0.2f;
+            Vector2 pos = difference * 0.2f;
 
             if (pos.magnitude < gotcloseSize)
             {
@@ -442,7 +438,7 @@ public class CameraMoveScript : MonoBehaviour
         if (target != null)
         {
             float targetheight = target.transform.position.y + 2.4f;
-            float width = ( targetheight ) * Screen.width / Screen.height;
+            float width = targetheight * Screen.width / Screen.height;
 
             width *= 1.2f;
             float diff = _initialMaxX - _initialMinX;

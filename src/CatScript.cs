@@ -37,8 +37,7 @@ public class CatScript : MonoBehaviour {
         // Ignores the bottom layer
         gameObject.layer = 11;
 
-        GameObject go = GameObject.FindGameObjectWithTag("Catapult");
-        _catapultScript = go.GetComponent<CatapultDragScript>();
+        _catapultScript = GameObject.FindGameObjectWithTag("Catapult").GetComponent<CatapultDragScript>();
 
         if (catType == "RedCat") {
             // The red cat ignores layers 10 and 15, so its heavy body passes through those instead
@@ -104,7 +103,7 @@ public class CatScript : MonoBehaviour {
             // axis.
             tempGas.x += Random.Range(-offset, offset) / 10f;
             tempGas.y += Random.Range(-offset, offset) / 10f;
-            ParticleSystem emitter = Instantiate((greenGas), tempGas, transform.rotation) as ParticleSystem;
+            ParticleSystem emitter = Instantiate(greenGas, tempGas, transform.rotation) as ParticleSystem;
             emitter.renderer.sortingLayerName = "Catapult";
             
             Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, 2f);
@@ -320,9 +319,7 @@ public class CatScript : MonoBehaviour {
         _shouldStopRotating = true;
 
         rigidbody2D.mass = 2000;
-        Vector3 speed = Vector3.zero;
-        speed.x = 30;
-        rigidbody2D.velocity = speed;
+        rigidbody2D.velocity = new Vector2(30, 0);
         rigidbody2D.gravityScale = 0;
         rigidbody2D.collisionDetectionMode = CollisionDetectionMode2D.Continuous;
         

@@ -41,8 +41,7 @@ public class CatapultDragScript : MonoBehaviour {
 		// drops below this plus one more degree.
 		_throwAngle = catapultArm.transform.eulerAngles.z + 1;
 		Physics2D.IgnoreLayerCollision (8, 8);
-		GameObject obj = trajectoryDots[0];
-		obj.transform.parent.gameObject.SetActive(false);
+		trajectoryDots[0].transform.parent.gameObject.SetActive(false);
 
 		InitializeCats();
 		MoveCats();
@@ -128,14 +127,13 @@ public class CatapultDragScript : MonoBehaviour {
 
 		if (Input.GetButton("Fire1")) {
 			if (_nextCatScript && this.canLoadCat) {
-				float vertExtent = Camera.main.camera.orthographicSize;
+				float vertExtent = Camera.main.orthographicSize;
 				float horzExtent = vertExtent * Screen.width / Screen.height;
 				Vector2 distanceToCamTarget = _nextCatScript.gameObject.transform.position - Camera.main.transform.position;
-				float distanceOfMouseToTargetFloat = distanceToCamTarget.magnitude;
 				
 				// Tapping only loads the next cat when it is within one horizontal half-width of
 				// the camera, that is, when it is on screen.
-				if (distanceOfMouseToTargetFloat > horzExtent){ return;}
+				if (distanceToCamTarget.magnitude > horzExtent){ return;}
 				
 				_nextCatScript.JumpInCatapult();
 				// The queue is consumed from the end: the last entry is always the cat nearest the
@@ -155,8 +153,7 @@ public class CatapultDragScript : MonoBehaviour {
 		}
 		_initialArmAngle = catapultArm.transform.eulerAngles.z;
 		cameraScript.dragIsEnabled = false;
-		GameObject obj = trajectoryDots[0];
-		obj.transform.parent.gameObject.SetActive(true);
+		trajectoryDots[0].transform.parent.gameObject.SetActive(true);
 	}
 	
 	void OnMouseDrag() {
@@ -228,12 +225,10 @@ public class CatapultDragScript : MonoBehaviour {
 				_force = new Vector2(originPosition.x - pointPosition.x, 
 				                     originPosition.y - pointPosition.y);
 			} else {
-				GameObject obj = trajectoryDots[0];
-				obj.transform.parent.gameObject.SetActive(false);
+				trajectoryDots[0].transform.parent.gameObject.SetActive(false);
 			}
 		} else {
-			GameObject obj = trajectoryDots[0];
-			obj.transform.parent.gameObject.SetActive(false);
+			trajectoryDots[0].transform.parent.gameObject.SetActive(false);
 		}
 		transform.position = _origin;
 		_pullSpring.frequency = 0.001f;
@@ -268,10 +263,9 @@ public class CatapultDragScript : MonoBehaviour {
 			}
 			_catsList.Add(_catsArray[i]);
 		}
-		PositionComparer pcomp = new PositionComparer();
 		// Sorted by x ascending, so index 0 is the leftmost cat and the last index is nearest the
 		// catapult.
-		_catsList.Sort(pcomp);
+		_catsList.Sort(new PositionComparer());
 	}
 
 	/// <summary>
@@ -292,8 +286,7 @@ public class CatapultDragScript : MonoBehaviour {
 
 	public void countBirdsLeft() {
 		GameObject[] birdsLeft = GameObject.FindGameObjectsWithTag("Bird");
-		int _birdLenght = birdsLeft.Length;
-		if (_birdLenght == 0) {
+		if (birdsLeft.Length == 0) {
 			makeCatsHappy();
 			Invoke("showLevelWin", 3f);
 			return;
@@ -332,8 +325,7 @@ public class CatapultDragScript : MonoBehaviour {
 		// GAMEOVER PORQUE NO QUEDAN GATOS
 		if(catsLeft.Length == 0) {
 			GameObject[] birdsLeft = GameObject.FindGameObjectsWithTag("Bird");
-			int _birdLenght = birdsLeft.Length;
-			if (_birdLenght == 0) {
+			if (birdsLeft.Length == 0) {
 				makeCatsHappy();
 				Invoke("showLevelWin", 3f);
 			}
@@ -349,8 +341,7 @@ public class CatapultDragScript : MonoBehaviour {
 	void MoveCats() {
 
 		cameraScript.didBreakDrag = false;
-		GameObject obj = trajectoryDots[0];
-		obj.transform.parent.gameObject.SetActive(false);
+		trajectoryDots[0].transform.parent.gameObject.SetActive(false);
 
 		if (_catsList.Count == 0) {
 			return;
@@ -370,8 +361,7 @@ public class CatapultDragScript : MonoBehaviour {
 		                                                             "delay", 0.2));
 
 		for (int i = _catsList.Count - 2; i >= 0; i--) {
-			Hashtable hash;
-			hash = iTween.Hash ("x", _catsList [i + 1].transform.position.x, "easeType", "linear", "loopType", "none",
+			Hashtable hash = iTween.Hash ("x", _catsList [i + 1].transform.position.x, "easeType", "linear", "loopType", "none",
 			                 "delay", 0.2);
 
 			iTween.MoveTo (_catsList [i], hash);

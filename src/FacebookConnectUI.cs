@@ -42,11 +42,11 @@ public class FacebookConnectUI : MonoBehaviour {
     void OnGUI()
     {
         // For a 1000 px wide screen, the login button is 320 x 88.64 at x 240.
-        float btnWidth = (float)Screen.width * 0.32f;
+        float btnWidth = Screen.width * 0.32f;
         float btnHeight = btnWidth * 0.277f;
 
-        float x = (float)Screen.width * 0.24f;
-        float y = (float)Screen.height * 0.62f;
+        float x = Screen.width * 0.24f;
+        float y = Screen.height * 0.62f;
 
 
 
@@ -61,7 +61,7 @@ public class FacebookConnectUI : MonoBehaviour {
 
         // The skip button sits 3% of the screen width to the right and keeps the height. Its width
         // is 1.892 times the height, about 167.7 px at 1000 px.
-        r.x += r.width + (float)Screen.width * 0.03f;
+        r.x += r.width + Screen.width * 0.03f;
         r.width = r.height * 1.892f;
 
         GUI.skin = skipBtnSkin;

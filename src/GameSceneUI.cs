@@ -34,8 +34,7 @@ public class GameSceneUI : MonoBehaviour {
 		// Level prefabs are loaded by name from Resources, using the 0-based level index; the
 		// label shows it 1-based.
 		GameObject treeInstance = (GameObject)Resources.Load(levels[index]);
-		Transform trans = treeInstance.transform;
-		Transform _tree = (Transform)GameObject.Instantiate(trans);
+		Transform _tree = (Transform)GameObject.Instantiate(treeInstance.transform);
 		actualTree = _tree.GetComponentInChildren<MeteorDetection>();
 		int realLevel = index + 1;
 		currentLevelLabel.text = "Level " + realLevel + " of 30";
@@ -74,9 +73,8 @@ public class GameSceneUI : MonoBehaviour {
 	}
 
 	void Update(){
-		bool gameStatus = (bool)GameState.sharedInstance().gameLost;
 		// The lose screen flag makes this fire only once per scene.
-		if (gameStatus && !loseScreen) {
+		if (GameState.sharedInstance().gameLost && !loseScreen) {
 			loseScreen = true;
 			hidePauseMenu();
 		}

@@ -59,7 +59,7 @@ public class GravityEnablerScript : MonoBehaviour {
 		float forceAmount = 100f;
 		GameState.sharedInstance().addBranchKillScore ();
 		HingeJoint2D joint = gameObject.GetComponent<HingeJoint2D>();
-		Vector2 force = (Vector2)(transform.position - forcePoint);
+		Vector2 force = transform.position - forcePoint;
 		force = force * forceAmount;
 		rigidbody2D.AddForce(force);
 		if (joint != null && joint.enabled) {
@@ -79,7 +79,7 @@ public class GravityEnablerScript : MonoBehaviour {
 					continue;
 				child.rigidbody2D.gravityScale = 1;
 				GameState.sharedInstance().addBranchKillScore ();
-				force = (Vector2)(child.position - forcePoint);
+				force = child.position - forcePoint;
 				// Attached children are pushed ten times harder than the branch itself.
 				force = force * forceAmount * 10;
 				child.rigidbody2D.AddForce(force);

@@ -108,8 +108,7 @@ public class MeteorBehavior : MonoBehaviour {
 		}
 		// Removes the target marker spawned by MeteorDetection, found by its instantiated clone
 		// name.
-		GameObject target = GameObject.Find("MeteorTarget(Clone)");
-		Destroy(target);
+		Destroy(GameObject.Find("MeteorTarget(Clone)"));
 		explosionAnim.gameObject.SetActive(false);
 		gameObject.SetActive(false);
 	}

@@ -43,8 +43,7 @@ using UnityEngine;
 			
 			if(_contentID == "noAds") {
 				// A missing key reads as 0, keeping the ad-removal panel shown.
-				int noAd = PlayerPrefs.GetInt("noAds");
-				if(noAd == 0)
+				if(PlayerPrefs.GetInt("noAds") == 0)
 				{
 					_shopContent.SetActive(true);
 				}
