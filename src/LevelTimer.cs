@@ -21,7 +21,7 @@ public class LevelTimer : MonoBehaviour {
 
 	public void StartTimer()
 	{
-		GameObject.Find("Timer").GetComponent<TimerLabel>().GetTimer(levelTimer);
+		GameObject.Find("Timer").GetComponent<TimerLabel>().StartCountdown(levelTimer);
 	}
 
 }

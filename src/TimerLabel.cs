@@ -48,7 +48,7 @@ public class TimerLabel : MonoBehaviour {
 	/// <summary>
 	/// Starts the countdown; SetTimer only displays a value without starting it.
 	/// </summary>
-	public void GetTimer(float _time){
+	public void StartCountdown(float _time){
 		timer = _time + Time.time;
 		startTimer = true;
 	}
